@@ -82,6 +82,7 @@ public class GameManager : MonoBehaviour {
                 if (!gameListener.enabled)
                 {
                     gameListener.enabled = true;
+                    backMC.clip = null;	//让当前关卡的音乐重新播放
                 }
                 // Scene 1 gets music 1, scenes above 15 get music 3, and every other scene (0 and
                 // 2 to 15) gets music 2.
@@ -127,8 +128,7 @@ public class GameManager : MonoBehaviour {
  public void PlayBackMusic1()	//播放背景音乐1	
     {
 		// Each PlayBackMusic method is called every tenth frame, so this check keeps the track
-		// from restarting each time. If the clip is already set but playback was stopped or
-		// paused, it stays silent.
+		// from restarting each time. Unmuting clears the clip, so the stage's track starts again.
 		if (backMC.clip != backMusic1) {
 			backMC.loop = true;
 			backMC.volume = gameVolume;	//音乐大小

@@ -78,6 +78,8 @@ public class playerstate : MonoBehaviour
 		killedPatient = PlayerPrefs.GetInt ("killedPatient", 0);
 		killedDoctor = PlayerPrefs.GetInt ("killedDoctor", 0);
 		killedFat = PlayerPrefs.GetInt ("killedFat", 0);
+		DataReset ();	//新的一场比赛
+		shouqiang.BroadcastMessage ("changegun", SendMessageOptions.DontRequireReceiver);	//拿起手中的枪
 		
 		// Every platform other than Android gets keyboard and mouse controls.
 		if (Application.platform != RuntimePlatform.Android)
