@@ -114,10 +114,10 @@ namespace UnityEngine
 
 		// Calls a method of the script by name, private too, with no argument or one. One that
 		// returns IEnumerator runs as a coroutine. An exception is logged, and the frame goes on.
-		internal static bool Call(MonoBehaviour b, string name, object value)
+		internal static void Call(MonoBehaviour b, string name, object value)
 		{
 			MethodInfo m = Method(b.GetType(), name);
-			if (m == null) return false;
+			if (m == null) return;
 			ParameterInfo[] p = m.GetParameters();
 			try
 			{
@@ -132,7 +132,6 @@ namespace UnityEngine
 			{
 				Console.Error.WriteLine(b.GetType().Name + "." + name + ": " + (e is TargetInvocationException ? e.InnerException : e));
 			}
-			return true;
 		}
 
 		static MethodInfo Method(Type type, string name)
