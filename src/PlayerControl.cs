@@ -34,6 +34,7 @@ public class PlayerControl: MonoBehaviour
 				PlayerWalk();
 				break;
 			case PlayerState.Run:
+				PlayerRun();
 				break;
 			case PlayerState.Squat:
 				PlayerSquat();

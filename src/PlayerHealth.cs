@@ -72,8 +72,10 @@ public class PlayerHealth : MonoBehaviour {
 	
 	// 绘制受伤红光
 	void OnGUI() {
-		hitEffectTime -= Time.deltaTime;
-		dirEffectTime -= Time.deltaTime;
+		if(Event.current.type == EventType.Repaint){	//每帧只减一次
+			hitEffectTime -= Time.deltaTime;
+			dirEffectTime -= Time.deltaTime;
+		}
 
 		// Alpha equals remaining time, so the flash fades linearly; redFlashTime 0.5 starts at
 		// half opacity.

@@ -29,7 +29,7 @@ public class SceneManager : MonoBehaviour
 		if(GameManager.State != GameState.Run)
 			return;
 		
-		if(playerstate.mPlayerState == PlayerState.Walk)
+		if(playerstate.mPlayerState == PlayerState.Walk || playerstate.mPlayerState == PlayerState.Run)
 		{
 			Vector3 d = playpositin - GameManager.self.player.transform.position;
 			d.y = 0;

@@ -149,7 +149,8 @@ public class gunfire : MonoBehaviour
 					gunAnim.Stop();
 					fcross = new Vector2(firecross.transform.localPosition.x+Screen.width/2,firecross.transform.localPosition.y+Screen.height/2);
 					isComboShot = false;
-					audio.PlayOneShot(gfiresound, 1.0f);
+					if (!GameManager.isMute)
+						audio.PlayOneShot(gfiresound, 1.0f);
 					FireOneBullet(fcross);
 					sparkappear();
 					playerstate.ammoleft--;
@@ -562,10 +563,8 @@ public class gunfire : MonoBehaviour
 		}
 		playerstate.ammo = ammo;
 		playerstate.ammoleft = ammoleft;
-		// The array is replaced before deletebullet runs, so that call clears nothing from the old
-		// array.
-		bulletui = new GameObject[ammo];
 		deletebullet ();
+		bulletui = new GameObject[ammo];
 		first = false;
 		bullet ();
 		canfire = true;

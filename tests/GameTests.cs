@@ -60,6 +60,12 @@ public class GameTests
 		level.Wait(0.1f);
 		Assert.Equal(PlayerState.Walk, playerstate.mPlayerState);
 		Assert.True(view.IsPlaying("Walk"));
+		playerstate.mPlayerState = PlayerState.Run;
+		Vector3 from = level.Player.transform.position;
+		level.Wait(0.5f);
+		Assert.Equal(2.5f, (level.Player.transform.position - from).magnitude, 0.05);
+		Until(() => playerstate.mPlayerState != PlayerState.Run);
+		Assert.Equal((1, PlayerState.Stop), (level.Stages.currentScene, playerstate.mPlayerState));
 		Until(() => playerstate.mPlayerState == PlayerState.Squat);
 		Assert.Equal(2, level.Stages.currentScene);
 		Assert.True(view.IsPlaying("Squat"));
@@ -298,6 +304,9 @@ public class GameTests
 		Assert.Equal(6, playerstate.ammoleft);
 		level.TakeUp(level.Pistol);
 		Assert.Equal(4, playerstate.ammoleft);
+		level.Wait(0.02f);
+		// The pistol's earlier icons go; the shotgun's stay, as nothing clears a gun put away.
+		Assert.Equal(6 + 4, level.Magazine.transform.GetChildCount());
 	}
 
 	[Fact]

@@ -76,7 +76,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects.ToArray())
 				if (g.inScene && g.activeInHierarchy && g.GetComponent<Animation>() is Animation a) a.Advance(Time.deltaTime);
 			Each("LateUpdate");
-			Each("OnGUI");
+			foreach (EventType e in new[] { EventType.Layout, EventType.Repaint }) { Event.current.type = e; Each("OnGUI"); }
 			foreach (Object o in doomed.ToArray())
 			{
 				if (o is GameObject g) { g.transform.parent = null; Kill(g); }

@@ -30,6 +30,15 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
 
+	public enum EventType { Layout, Repaint }
+
+	// The GUI event being handled: OnGUI runs for a Layout, then a Repaint, each frame.
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type;
+	}
+
 	public class AnimationClip : Object
 	{
 		public float length = 1;
