@@ -31,11 +31,11 @@ public class camerarotatex : MonoBehaviour {
 		//获取Camera当前的朝向四元数
 		Quaternion curRot =thisTransform.localRotation;
 		//获得Camera的X轴朝向的四元数
-		Quaternion curRotY = Quaternion.AngleAxis(curRot.eulerAngles.x, Vector3.right);	 
+		Quaternion curRotX = Quaternion.AngleAxis(curRot.eulerAngles.x, Vector3.right);	 
 		//计算当前朝向四元数和最小值对应四元数的夹角
-		float angleMin = Quaternion.Angle(curRotY, minQuaternion);
+		float angleMin = Quaternion.Angle(curRotX, minQuaternion);
 		//计算当前朝向四元数和最大值对应四元数的夹角
-		float angleMax = Quaternion.Angle(curRotY, maxQuaternion);	  
+		float angleMax = Quaternion.Angle(curRotX, maxQuaternion);	  
 		//如果任一夹角大于取值范围，则设置当前夹角为取值最接近的那个值，以达到限制的目的  
 		if(angleMin > range || angleMax > range){
 			Vector3 vec = curRot.eulerAngles;

@@ -30,11 +30,11 @@ public class camerarotatez : MonoBehaviour {
 		//获取Camera当前的朝向四元数
 		Quaternion curRot =thisTransform.localRotation;
 		//获得Camera的Z轴朝向的四元数
-		Quaternion curRotY = Quaternion.AngleAxis(curRot.eulerAngles.z, Vector3.forward);	 
+		Quaternion curRotZ = Quaternion.AngleAxis(curRot.eulerAngles.z, Vector3.forward);	 
 		//计算当前朝向四元数和最小值对应四元数的夹角
-		float angleMin = Quaternion.Angle(curRotY, minQuaternion);
+		float angleMin = Quaternion.Angle(curRotZ, minQuaternion);
 		//计算当前朝向四元数和最大值对应四元数的夹角
-		float angleMax = Quaternion.Angle(curRotY, maxQuaternion);	  
+		float angleMax = Quaternion.Angle(curRotZ, maxQuaternion);	  
 		//如果任一夹角大于取值范围，则设置当前夹角为取值最接近的那个值，以达到限制的目的  
 		if(angleMin > range || angleMax > range){
 			Vector3 vec = curRot.eulerAngles;
