@@ -16,7 +16,7 @@ public class DragCross : MonoBehaviour
 	public float p0,p1;
 	public Camera wcamera;
 	public float p2,p3;
-	int i;
+	int touchesInRect;
 	
 	void Start()
 	{
@@ -36,20 +36,20 @@ public class DragCross : MonoBehaviour
 		if(Input.touches.Length > 0 )
 		{
 			
-			 i = 0;
+			 touchesInRect = 0;
 			
 			for(int j=0; j<Input.touches.Length; ++j)
 			{
 				// Only the first touch inside touchRect steers; other fingers are ignored.
-				if( i== 0 && touchRect.Contains(Input.touches[j].position))
+				if( touchesInRect== 0 && touchRect.Contains(Input.touches[j].position))
 				{	
 					purPosition = Input.touches[j].position;
-					i++;
+					touchesInRect++;
 					break;
 				}
 			}
 			// No touch in the area ends the drag, so the next touch starts without a jump.
-			if( i == 0)
+			if( touchesInRect == 0)
 			{
 				move = false;
 				return;
@@ -73,7 +73,6 @@ public class DragCross : MonoBehaviour
 					if(Mathf.Abs( purPosition.x - p0 )>0f)
 					{
 						
-							float su = 3f*(purPosition.x - p0);
 					
 					// Gain grows with speed, thresholds scaled to an 800-wide screen: at 1600 px
 					// wide, a move of up to 4 px adds 1×, up to 8 px 1.2×, more 1.5×. Result stays
