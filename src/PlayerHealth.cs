@@ -53,7 +53,7 @@ public class PlayerHealth : MonoBehaviour {
 		if(Time.time > nextSoundTime) {
 			nextSoundTime = Time.time + hitSoundInterval;
 			// Round gives 0 to Length; 0 is bumped to 1 so rand-1 is a valid index.
-			int rand = (int)Mathf.Round(Random.value * (hitSounds.Length-0));
+			int rand = (int)Mathf.Round(Random.value * hitSounds.Length);
 			
 			if(rand == 0)
 				rand = 1;
@@ -90,7 +90,7 @@ public class PlayerHealth : MonoBehaviour {
 		if (dirEffectTime > 0.0f && hitPos) {
 			
 			Vector3 hitDir = new Vector3(hitPos.position.x,0,hitPos.position.z) - new Vector3(transform.position.x,0,transform.position.z);
-			Vector3 relDir = transform.InverseTransformPoint(hitPos.position);;
+			Vector3 relDir = transform.InverseTransformPoint(hitPos.position);
 			float rotate;
 
 			// Angle is unsigned, so the side is taken from the source's local x.

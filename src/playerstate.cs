@@ -103,7 +103,7 @@ public class playerstate : MonoBehaviour
 			bombshu.text = "" + bombleft;
 			jinqianshu.text = "" + jinqian;
 			killed.text = "" + killedzombie;
-			healthbar.value = (float)health / 100f;
+			healthbar.value = health / 100f;
 		}
 		
 		if (mousetouch)
